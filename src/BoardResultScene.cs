@@ -40,9 +40,9 @@ public class BoardResultScene : MonoBehaviour
 			//Activate the win panel
 			winPanel.SetActive(true);
 			
-			// 191 is the last index, group P level 12 (12 + 15*12 - 1). The next-puzzle button is
-			// enabled here.
-			if(levelIndexSum == 191){
+			// 191 is the last index, group P level 12 (12 + 15*12 - 1). Every other level offers the
+			// next puzzle.
+			if(levelIndexSum != 191){
 				newPuzzleButton.GetComponent<Button>().interactable = true;
 			}
 			
@@ -70,8 +70,8 @@ public class BoardResultScene : MonoBehaviour
 				if(Utilities.HasClearLevel(levelIndexSum)==false){
 					Utilities.SetClearLevel(levelIndexSum);
 					// Unlocks the next flat index. From the last level of a group this is the
-					// first level of the following group.
-					Utilities.GrantAccessLevel(levelIndexSum + 1);
+					// first level of the following group; the last level has none after it.
+					if(levelIndexSum != 191) Utilities.GrantAccessLevel(levelIndexSum + 1);
 					newPuzzleText.SetActive(true);
 				}
 			}

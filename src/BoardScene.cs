@@ -284,7 +284,7 @@ public class BoardScene : MonoBehaviour
         if(path.Count == 0)
 		{
 			//Can't start in a teleport tile
-            if(tileObject.type == Types.regular){
+            if(tileObject.type == Types.normal){
 				DrawLine(tileGameObject);
 				UpdateTile(tileGameObject);
                 currentColor = tileObject.color;
@@ -315,7 +315,7 @@ public class BoardScene : MonoBehaviour
 			}
 			
 			//If we've already drawn a line on it or it's a teleport if so we're not going to add it
-			if(((tileObject.type == Types.regular) && (occurence == 0)) ||
+			if(((tileObject.type == Types.normal) && (occurence == 0)) ||
                 ((tileObject.type == Types.teleport) && (occurence == 0)) || 
                 ((tileObject.type == Types.doubleUse) && (occurence < 2)))
             {
@@ -415,7 +415,7 @@ public class BoardScene : MonoBehaviour
 		PlayClickSound();
 		
 		//If it's a regular tile we change the sprite object representation and the color
-        if(tile.type == Types.regular){
+        if(tile.type == Types.normal){
             // Only regular tiles change colour: grey becomes orange, orange becomes blue, and blue
             // stays blue. The sprite indices depend on the order LoadAll returns.
             if(tile.color == Colors.grey){
