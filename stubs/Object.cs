@@ -106,7 +106,12 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value = null)
+        {
+            if (this == null)
+                throw new InvalidOperationException("The " + GetType().Name + " has been destroyed but is still used.");
+            gameObject.SendMessage(methodName, value);
+        }
     }
 
     public class Transform : Component, IEnumerable
@@ -217,7 +222,7 @@ namespace UnityEngine
             if (!methods.TryGetValue((target.GetType(), methodName), out MethodInfo method))
                 methods[(target.GetType(), methodName)] = method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
                     ?? target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == 1);
-            if (method == null || target == null)
+            if (method == null)
                 return;
             try
             {
