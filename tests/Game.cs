@@ -11,7 +11,9 @@ public static class Game
     // A new process: no objects, empty statics and a fresh PlayerPrefs file, seeded as given
     public static void Reset(Action seed = null)
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
+        string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".txt");
+        System.IO.File.Delete(file);
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", file);
         PlayerLoop.Restart();
         seed?.Invoke();
         PlayerPrefs.Save();
