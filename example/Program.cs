@@ -89,7 +89,12 @@ public static class Host
         BoardScene board = Object.FindObjectOfType<BoardScene>();
         if (board == null || !int.TryParse(x, out int column) || !int.TryParse(y, out int row))
             return null;
-        return board.tiles.Select(t => t.GetComponent<TileObject>()).FirstOrDefault(t => t.position == new Vector2(column, row));
+        return TileAt(board, column, row);
+    }
+
+    private static TileObject TileAt(BoardScene board, int x, int y)
+    {
+        return board.tiles.Select(t => t.GetComponent<TileObject>()).FirstOrDefault(t => t.position == new Vector2(x, y));
     }
 
     // The screen as text
@@ -126,7 +131,7 @@ public static class Host
     // What a tile shows: . blank, B blue, O orange, T teleport, D double-use; * marks the path
     private static string Cell(BoardScene board, int x, int y)
     {
-        TileObject tile = board.tiles.Select(t => t.GetComponent<TileObject>()).FirstOrDefault(t => t.position == new Vector2(x, y));
+        TileObject tile = TileAt(board, x, y);
         if (tile == null)
             return " . ";
         string shows = tile.type == Types.teleport ? "T" : tile.type == Types.doubleUse ? "D" : tile.color == Colors.orange ? "O" : "B";
