@@ -70,8 +70,8 @@ public class BoardResultScene : MonoBehaviour
 				if(Utilities.HasClearLevel(levelIndexSum)==false){
 					Utilities.SetClearLevel(levelIndexSum);
 					// Unlocks the next flat index. From the last level of a group this is the
-					// first level of the following group; the last level has none after it.
-					if(levelIndexSum != 191) Utilities.GrantAccessLevel(levelIndexSum + 1);
+					// first level of the following group; the last level of each mode opens nothing.
+					if(levelIndexSum != 191 && levelIndexSum != 95) Utilities.GrantAccessLevel(levelIndexSum + 1);
 					newPuzzleText.SetActive(true);
 				}
 			}

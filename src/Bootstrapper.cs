@@ -22,6 +22,7 @@ public class Bootstrapper : MonoBehaviour {
 	private float sceneChangePanelCurrentAlpha = 0.0f;
 	
 	private string targetSceneName = string.Empty;
+	private Texture2D quadTexture;
 	
 	public AudioClip[] soundtracks;
 	
@@ -124,8 +125,9 @@ public class Bootstrapper : MonoBehaviour {
 	// Draw a quad
 	public void DrawQuad(Rect position, Color color)
 	{
-		// A 1x1 texture that GUI.Box stretches to fill the given rect.
-		Texture2D texture = new Texture2D(1, 1);
+		// A 1x1 texture that GUI.Box stretches to fill the given rect, made once and recoloured.
+		if(quadTexture == null) quadTexture = new Texture2D(1, 1);
+		Texture2D texture = quadTexture;
         texture.SetPixel(0,0,color);
         texture.Apply();
         GUI.skin.box.normal.background = texture;
@@ -154,9 +156,9 @@ public class Bootstrapper : MonoBehaviour {
 	// Change scene
 	public void ChangeScene(string sceneName)
 	{
-		// Two phases. The first call stores the target and starts fading out. The next call loads
-		// the scene it is given and fades in. A second request during a fade therefore loads its
-		// own scene at once.
+		// Two phases. The first call stores the target and starts fading out. The call made once
+		// the fade-out is complete loads the scene it is given and fades in. A second request
+		// during the fade-out is ignored.
 		if(targetSceneName == string.Empty)
 		{
 			// Tell the target scene name
@@ -165,7 +167,7 @@ public class Bootstrapper : MonoBehaviour {
 			// Fade out
 			FadeSceneOut();
 		}
-		else
+		else if(sceneChangePanelCurrentAlpha == 1.0f)
 		{
 			// Reset target scene
 			targetSceneName = string.Empty;

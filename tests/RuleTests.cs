@@ -157,5 +157,13 @@ public class RuleTests
         Assert.InRange(GameObject.Find("SceneChangePanel").GetComponent<Image>().color.a, 0.8f, 0.95f);
         Game.Frames(0.1f);
         Assert.Equal("Settings", Application.loadedLevelName);
+        Game.Run("click ButtonExit", "click ButtonNormalMode");
+        GameObject.Find("ButtonA").GetComponent<Button>().onClick.Invoke();
+        Game.Frames(0.1f);
+        GameObject.Find("ButtonB").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("BoardSelection", Application.loadedLevelName);
+        Game.Frames(0.6f);
+        Assert.Equal("BoardSelection", Application.loadedLevelName);
+        Assert.False(GameObject.Find("ButtonB").GetComponent<Button>().interactable);
     }
 }
