@@ -189,8 +189,6 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in frame)
                 if (Live(behaviour) && behaviour.started)
                     Call(behaviour, "OnGUI", null);
-            objects.RemoveAll(o => o.destroyed);
-            behaviours.RemoveAll(b => b.destroyed);
         }
 
         // A new start of the game: every object goes, and saved settings are read again
