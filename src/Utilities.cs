@@ -88,13 +88,13 @@ public class Utilities {
 					tileObject.GetComponent<TileObject>().color = Colors.grey;
 					tileObject.GetComponent<TileObject>().type = Types.teleport;
 					
-					GameObject tile2Object = new GameObject("Icon-Teleport");
+					GameObject iconObject = new GameObject("Icon-Teleport");
 					// z = -1 puts the icon in front of its tile, because the camera sits at z =
 					// -10.
-					tile2Object.transform.position = new Vector3((x-board.GetLength(1)/2) * 2.05f + 2.05f, (-y+board.GetLength(0)/2) * 2.05f + 2.05f, -1.0f);
+					iconObject.transform.position = new Vector3((x-board.GetLength(1)/2) * 2.05f + 2.05f, (-y+board.GetLength(0)/2) * 2.05f + 2.05f, -1.0f);
 					
-					tile2Object.AddComponent<SpriteRenderer>();
-					tile2Object.GetComponent<SpriteRenderer>().sprite = tiles[7];
+					iconObject.AddComponent<SpriteRenderer>();
+					iconObject.GetComponent<SpriteRenderer>().sprite = tiles[7];
 				}
 				else if(board[y,x] == "dou")
 				{
@@ -102,11 +102,11 @@ public class Utilities {
 					tileObject.GetComponent<TileObject>().color = Colors.grey;
 					tileObject.GetComponent<TileObject>().type = Types.doubleUse;
 					
-					GameObject tile2Object = new GameObject("Icon-Double");
-					tile2Object.transform.position = new Vector3((x-board.GetLength(1)/2) * 2.05f + 2.05f, (-y+board.GetLength(0)/2) * 2.05f + 2.05f, -1.0f);
+					GameObject iconObject = new GameObject("Icon-Double");
+					iconObject.transform.position = new Vector3((x-board.GetLength(1)/2) * 2.05f + 2.05f, (-y+board.GetLength(0)/2) * 2.05f + 2.05f, -1.0f);
 					
-					tile2Object.AddComponent<SpriteRenderer>();
-					tile2Object.GetComponent<SpriteRenderer>().sprite = tiles[8];
+					iconObject.AddComponent<SpriteRenderer>();
+					iconObject.GetComponent<SpriteRenderer>().sprite = tiles[8];
 				}
 				
 				if(board[y,x] != "   ")
@@ -236,9 +236,9 @@ public class Utilities {
 		// The first 96 characters are normal mode and the next 96 are time mode. Any value other
 		// than "normal" counts time mode.
 		if(gameMode == "normal")
-			str2 = str.Substring(0, 24 * (int)4);
+			str2 = str.Substring(0, 24 * 4);
 			else
-			str2 = str.Substring(24 * (int)4, 24 * (int)4);
+			str2 = str.Substring(24 * 4, 24 * 4);
 		
 		return CountStringOccurrences(str2, "1");
 	}
