@@ -149,36 +149,36 @@ public class BoardScene : MonoBehaviour
                 if(path[i-1].GetComponent<PathObject>().tile.GetComponent<TileObject>().type != Types.teleport
                 || path[i].GetComponent<PathObject>().tile.GetComponent<TileObject>().type != Types.teleport){
                     // Convert world positions to screen position
-                    Vector2 user        = Camera.main.WorldToScreenPoint(path[i-1].transform.position);
+                    Vector2 source      = Camera.main.WorldToScreenPoint(path[i-1].transform.position);
                     Vector2 destination = Camera.main.WorldToScreenPoint(path[i].transform.position);
 
                     // GUI coordinates run with the Y from top to bottom
-                    user        = new Vector2(user.x - 5, user.y * -1 + Screen.height - 5);
+                    source      = new Vector2(source.x - 5, source.y * -1 + Screen.height - 5);
                     // Screen space has Y upward from the bottom, while GUI space has Y downward
                     // from the top, so Y is flipped. Subtracting 5 centres the 10-pixel-thick line
                     // on the tile.
                     destination = new Vector2(destination.x - 5, destination.y * -1 + Screen.height - 5);
 
                     // Check if it should be drawn a outward rectangle or its upside down
-                    //user y and destination y are the same
-                    if(user.y == destination.y){
-                        if(user.x > destination.x){
+                    //source y and destination y are the same
+                    if(source.y == destination.y){
+                        if(source.x > destination.x){
                             // Rect width must be positive, so the rect starts at the smaller X.
                             // The +10 extends it over the end tile's line width.
-                            DrawQuad(new Rect(destination.x, destination.y, user.x -destination.x +10, 10));
+                            DrawQuad(new Rect(destination.x, destination.y, source.x -destination.x +10, 10));
                         }
                         else{
-                            DrawQuad(new Rect(user.x, user.y, destination.x -user.x +10, 10));
+                            DrawQuad(new Rect(source.x, source.y, destination.x -source.x +10, 10));
                         }
                     }
                     else{
                         // Adjacency allows only horizontal or vertical steps, so unequal Y means a
                         // vertical segment.
-                        if(user.y > destination.y){
-                            DrawQuad(new Rect(destination.x, destination.y, 10, user.y -destination.y +10));
+                        if(source.y > destination.y){
+                            DrawQuad(new Rect(destination.x, destination.y, 10, source.y -destination.y +10));
                         }
                         else{
-                            DrawQuad(new Rect(user.x, user.y, 10, destination.y -user.y +10));
+                            DrawQuad(new Rect(source.x, source.y, 10, destination.y -source.y +10));
                         }
                     }
 
@@ -188,10 +188,10 @@ public class BoardScene : MonoBehaviour
 		
 		//Draws a line to indicate the last tile the player pressed
 		if(path.Count != 0){
-			Vector2 user = Camera.main.WorldToScreenPoint(path[path.Count-1].transform.position);
+			Vector2 marker = Camera.main.WorldToScreenPoint(path[path.Count-1].transform.position);
 			// A 30x30 marker is centred on the last path tile by offsetting 15 pixels.
-			user = new Vector2(user.x - 15, user.y * -1 + Screen.height - 15);
-			DrawQuad(new Rect(user.x, user.y, 30, 30));
+			marker = new Vector2(marker.x - 15, marker.y * -1 + Screen.height - 15);
+			DrawQuad(new Rect(marker.x, marker.y, 30, 30));
 		}
     }
 
@@ -472,7 +472,7 @@ public class BoardScene : MonoBehaviour
 		int imageOffset = 0;	
 		// Each level occupies a 20-pixel-wide strip of the map. Level 1 starts at x = 1 and level
 		// 2 at x = 21.
-		int size = (int.Parse(Utilities.currentGameNumber)*20)-19; // Determines where to start reading in the x
+		int xOffset = (int.Parse(Utilities.currentGameNumber)*20)-19; // Determines where to start reading in the x
 		// Determines where to start reading in the y
 		if(Utilities.currentGameLetter == "A" || Utilities.currentGameLetter == "I"){
 			Utilities.levelTime = 10; // level time
@@ -528,16 +528,16 @@ public class BoardScene : MonoBehaviour
 				// Row j is read downward from y = 124 - imageOffset. Example: group C reads row 0
 				// at y = 96. Colours must match exactly; any other pixel becomes a blank "   "
 				// cell.
-				if(levelMap.GetPixel(i+size, 125-j-imageOffset-1) == new Color(0f/255,102f/255,255f/255,255f/255)){
+				if(levelMap.GetPixel(i+xOffset, 125-j-imageOffset-1) == new Color(0f/255,102f/255,255f/255,255f/255)){
 					tmpBoard[j, i] = "blu";
 				}
-				else if(levelMap.GetPixel(i+size, 125-j-imageOffset-1) == new Color(255f/255,153f/255,0f/255,255f/255)){
+				else if(levelMap.GetPixel(i+xOffset, 125-j-imageOffset-1) == new Color(255f/255,153f/255,0f/255,255f/255)){
 					tmpBoard[j, i] = "ora";
 				}
-				else if(levelMap.GetPixel(i+size, 125-j-imageOffset-1) == new Color(255f/255,0f/255,0f/255,255f/255)){
+				else if(levelMap.GetPixel(i+xOffset, 125-j-imageOffset-1) == new Color(255f/255,0f/255,0f/255,255f/255)){
 					tmpBoard[j, i] = "tel";
 				}
-				else if(levelMap.GetPixel(i+size, 125-j-imageOffset-1) == new Color(204f/255,0f/255,255f/255,255f/255)){
+				else if(levelMap.GetPixel(i+xOffset, 125-j-imageOffset-1) == new Color(204f/255,0f/255,255f/255,255f/255)){
 					tmpBoard[j, i] = "dou";
 				}
 				else{
