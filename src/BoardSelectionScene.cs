@@ -57,18 +57,18 @@ public class BoardSelectionScene : MonoBehaviour
 	            if(Utilities.CanAccessLevelGroup(i)){
 					buttons[i-group].GetComponent<Button>().interactable = true;
 	            }
-				int tmpCount = 0;
+				int clearedCount = 0;
 				// Counts cleared levels in group i. All 12 cleared shows "CLEAR!", otherwise it
 				// shows the count, for example "5/12".
 				for(int j = 0; j < Utilities.levelsInGroup; j++){
 					if(Utilities.HasClearLevel(j+i*Utilities.levelsInGroup)){
-						tmpCount ++;
+						clearedCount ++;
 					}
 				}
-				if(tmpCount == Utilities.levelsInGroup){
+				if(clearedCount == Utilities.levelsInGroup){
 					buttons[i-group].transform.Find("Description").gameObject.GetComponent<Text>().text = "CLEAR!";
 				}else{
-					buttons[i-group].transform.Find("Description").gameObject.GetComponent<Text>().text = tmpCount + "/" + Utilities.levelsInGroup;
+					buttons[i-group].transform.Find("Description").gameObject.GetComponent<Text>().text = clearedCount + "/" + Utilities.levelsInGroup;
 				}
 			}
         }
