@@ -30,7 +30,7 @@ public class BoardResultScene : MonoBehaviour
 
         // Flat level index, zero-based, 12 levels per group. Example: group C (index 2), level 5
         // gives 5 + 2*12 - 1 = 28.
-        levelIndexSum = (gameNumber) + currentGameLetterIndex * Utilities.levelsInGroup - 1;
+        levelIndexSum = gameNumber + currentGameLetterIndex * Utilities.levelsInGroup - 1;
 
         //Load the click sound
         clickSound = Resources.Load("Sounds/changed") as AudioClip;
@@ -80,17 +80,17 @@ public class BoardResultScene : MonoBehaviour
             if((Utilities.LevelClearedSum(Utilities.currentGameMode) % 8 == 0)){
                 // Group unlocks are only considered when the cleared count in this mode is a
                 // multiple of 8.
-                if(Mathf.Floor(Utilities.LevelClearedSum(Utilities.currentGameMode)/12) != 8){
+                if(Mathf.Floor(Utilities.LevelClearedSum(Utilities.currentGameMode)/Utilities.levelsInGroup) != 8){
 					bool grantedGroup = false;
 					
 					//Normal mode
 					if(Utilities.currentGameMode == "normal"){
 						// Normal groups are 0-7 and timed groups are 8-15. At most one locked
-						// group, the lowest, is granted per win. i*12 is that group's first level
+						// group, the lowest, is granted per win. i*levelsInGroup is that group's first level
 						// index.
 						for(int i = 0; i < 8; i++){
 							if(!Utilities.CanAccessLevelGroup(i) && !grantedGroup){
-								Utilities.GrantAccessLevel(i*12);
+								Utilities.GrantAccessLevel(i*Utilities.levelsInGroup);
 								grantedGroup = true;
 							}
 						}
@@ -98,7 +98,7 @@ public class BoardResultScene : MonoBehaviour
 					else{
 						for(int i = 8; i < 16; i++){
 							if(!Utilities.CanAccessLevelGroup(i) && !grantedGroup){
-								Utilities.GrantAccessLevel(i*12);
+								Utilities.GrantAccessLevel(i*Utilities.levelsInGroup);
 								grantedGroup = true;
 							}
 						}
@@ -150,56 +150,56 @@ public class BoardResultScene : MonoBehaviour
 
 
 		//Level to go to next 
-		if(Mathf.Floor((levelIndexSum+1)/12) == 0){
+		if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 0){
 			Utilities.currentGameLetter = "A";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 1){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 1){
 			Utilities.currentGameLetter = "B";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 2){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 2){
 			Utilities.currentGameLetter = "C";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 3){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 3){
 			Utilities.currentGameLetter = "D";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 4){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 4){
 			Utilities.currentGameLetter = "E";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 5){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 5){
 			Utilities.currentGameLetter = "F";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 6){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 6){
 			Utilities.currentGameLetter = "G";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 7){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 7){
 			Utilities.currentGameLetter = "H";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 8){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 8){
 			Utilities.currentGameLetter = "I";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 9){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 9){
 			Utilities.currentGameLetter = "J";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 10){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 10){
 			Utilities.currentGameLetter = "K";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 11){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 11){
 			Utilities.currentGameLetter = "L";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 12){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 12){
 			Utilities.currentGameLetter = "M";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 13){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 13){
 			Utilities.currentGameLetter = "N";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 14){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 14){
 			Utilities.currentGameLetter = "O";
 		}
-		else if(Mathf.Floor((levelIndexSum+1)/12) == 15){
+		else if(Mathf.Floor((levelIndexSum+1)/Utilities.levelsInGroup) == 15){
 			Utilities.currentGameLetter = "P";
 		}
 		// Level number is 1-12 within the group. Example: 29 % 12 + 1 = 6.
-		Utilities.currentGameNumber = ((levelIndexSum+1) % 12 + 1) + string.Empty; 
+		Utilities.currentGameNumber = ((levelIndexSum+1) % Utilities.levelsInGroup + 1) + string.Empty; 
 		
         // BoardScene reads currentGameLetter, currentGameNumber and currentGameMode, so they must
         // be set before this post.
