@@ -127,10 +127,9 @@ public class Bootstrapper : MonoBehaviour {
 	{
 		// A 1x1 texture that GUI.Box stretches to fill the given rect, made once and recoloured.
 		if(quadTexture == null) quadTexture = new Texture2D(1, 1);
-		Texture2D texture = quadTexture;
-        texture.SetPixel(0,0,color);
-        texture.Apply();
-        GUI.skin.box.normal.background = texture;
+        quadTexture.SetPixel(0,0,color);
+        quadTexture.Apply();
+        GUI.skin.box.normal.background = quadTexture;
         GUI.Box(position, GUIContent.none);
 	}
 	
