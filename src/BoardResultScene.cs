@@ -86,8 +86,8 @@ public class BoardResultScene : MonoBehaviour
 					//Normal mode
 					if(Utilities.currentGameMode == "normal"){
 						// Normal groups are 0-7 and timed groups are 8-15. At most one locked
-						// group, the lowest, is granted per win. i*levelsInGroup is that group's first level
-						// index.
+						// group, the lowest, is granted per win. i*levelsInGroup is that group's first
+						// level index.
 						for(int i = 0; i < 8; i++){
 							if(!Utilities.CanAccessLevelGroup(i) && !grantedGroup){
 								Utilities.GrantAccessLevel(i*Utilities.levelsInGroup);
